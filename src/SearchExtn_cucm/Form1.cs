@@ -220,8 +220,9 @@ namespace SearchExtn_cucm
 
                     //open sdl file and perform loop for each CI call.
                     string fileNameOnly = Path.GetFileNameWithoutExtension(fileName);
-                    // Removing the selected root leaves a path that starts with '\'. For a file
-                    // found as root\ServerA\x\SDL001.txt, it yields "\ServerA\x\SDL001.txt".
+                    // Removing the selected root leaves a path that starts with the directory
+                    // separator. For a file found as root\ServerA\x\SDL001.txt, it yields
+                    // "\ServerA\x\SDL001.txt" ('/' in place of '\' on Linux).
                     string filepath = fileName.Replace(fdb1.SelectedPath, "");
                     Directory.CreateDirectory(outputdirectory);
                     textlog("Read " + fileNameOnly);
@@ -234,7 +235,8 @@ namespace SearchExtn_cucm
                     cnttt = 0;
                     do
                     {
-                        // Cuts the file into pieces that end at each "SdlSig" marker. Each piece
+                        // Cuts the file into pieces that end at each "SdlSig" marker, and a last
+                        // piece after the loop that runs to the end of the file. Each piece
                         // reaches back up to 30 characters before the previous cut, and starts at
                         // 0 when that would be negative.
                         sdlend = FileReader.IndexOf("SdlSig", cnttt);
@@ -257,12 +259,13 @@ namespace SearchExtn_cucm
                         }
 
                     } while (sdlend > 0);
+                    SDLParsed.Add(FileReader.Substring(Math.Max(cnttt - 30, 0)).Trim());
 
                     Crecordfound = 0;
-                    // Index 1 of the '\'-split relative path is the first subfolder under the
+                    // Index 1 of the separator-split relative path is the first subfolder under the
                     // root. In the example above it is "ServerA", and it names both the per-server
                     // text file and the copy folder.
-                    filepath = filepath.Split('\\')[1];
+                    filepath = filepath.Split(Path.DirectorySeparatorChar)[1];
                     foreach (string sdlparseentry in SDLParsed)
                     {
                         foreach (string cievent in searchBox1.Text.Split().ToArray())
@@ -273,8 +276,8 @@ namespace SearchExtn_cucm
                                 // written once even if it mentions several numbers.
                                 if (sdlparseentry.Contains(cievent))
                                 {
-                                    File.AppendAllText(outputdirectory + "\\" + filepath + ".txt", "\n[Server:"+filepath+ " File:" + fileNameOnly + "]" + Environment.NewLine);
-                                    File.AppendAllText(outputdirectory + "\\" + filepath + ".txt", sdlparseentry + Environment.NewLine);
+                                    File.AppendAllText(outputdirectory + Path.DirectorySeparatorChar + filepath + ".txt", "\n[Server:"+filepath+ " File:" + fileNameOnly + "]" + Environment.NewLine);
+                                    File.AppendAllText(outputdirectory + Path.DirectorySeparatorChar + filepath + ".txt", sdlparseentry + Environment.NewLine);
                                     Crecordfound = 1;
                                     break;
                                 }
@@ -290,8 +293,8 @@ namespace SearchExtn_cucm
                     {
                         Crecordfound = 0;
                         errorlog("SDL file " + fileNameOnly + " Contains Data about call, copy it");
-                        Directory.CreateDirectory(outputdirectory + "\\" + filepath);
-                        File.WriteAllText(outputdirectory + "\\" + filepath +"\\" + fileNameOnly, FileReader);
+                        Directory.CreateDirectory(outputdirectory + Path.DirectorySeparatorChar + filepath);
+                        File.WriteAllText(outputdirectory + Path.DirectorySeparatorChar + filepath + Path.DirectorySeparatorChar + fileNameOnly, FileReader);
                     }
 
                 }
@@ -509,15 +512,14 @@ namespace SearchExtn_cucm
                 //insert into the search box the item selected in 
                 //the listView1, but diplay by line.
                 string[] hold_selectednum;
-                // ListViewItem.ToString() gives "ListViewItem: {text}". After the braces become
-                // spaces, split words 0 and 1 are the prefix and an empty string. Words 2–4 are
-                // the number, device and station, so an entry with fewer words throws and is only
-                // logged.
-                hold_selectednum = listView1.SelectedItems[0].ToString().Trim().Replace('{', ' ').Replace('}', ' ').Split(' ');
+                // The item's own Text is "number device station", so words 0–2 are the number,
+                // device and station; with no row selected, or an entry with fewer words, it
+                // throws and is only logged.
+                hold_selectednum = listView1.SelectedItems[0].Text.Trim().Split(' ');
 
+                searchBox1.AppendText(hold_selectednum[0] + "\n");
+                searchBox1.AppendText(hold_selectednum[1] + "\n");
                 searchBox1.AppendText(hold_selectednum[2] + "\n");
-                searchBox1.AppendText(hold_selectednum[3] + "\n");
-                searchBox1.AppendText(hold_selectednum[4] + "\n");
                 // The search can start only after at least one entry has been added to the box.
                 StartProcess1.Enabled = true;
 
