@@ -28,7 +28,10 @@ namespace SearchExtn_cucm.Tests
         public void Dispose()
         {
             answerer.Dispose();
-            Directory.Delete(root, true);
+            if (Directory.Exists(root))
+            {
+                Directory.Delete(root, true);
+            }
         }
 
         /// <summary>
@@ -115,7 +118,6 @@ namespace SearchExtn_cucm.Tests
         [Fact]
         public void Start_AfterTheLegalNoticeTheMainWindowIsUpAndANewLogBegins()
         {
-            Directory.CreateDirectory(root);
             using (Form1 form = Open())
             {
                 Assert.Contains(answered, a => a.StartsWith("SearchExtn_cucm Legal Understanding.|Welcome to SearchExtn_cucm"));
@@ -189,7 +191,6 @@ namespace SearchExtn_cucm.Tests
         [Fact]
         public void Clear_EmptiesTheSearchBox()
         {
-            Directory.CreateDirectory(root);
             using (Form1 form = Open())
             {
                 TextBox searchBox = Get<TextBox>(form, "searchBox1");
@@ -202,7 +203,6 @@ namespace SearchExtn_cucm.Tests
         [Fact]
         public void About_ShowsTheAboutText()
         {
-            Directory.CreateDirectory(root);
             using (Form1 form = Open())
             {
                 answered.Clear();
