@@ -150,18 +150,20 @@ namespace SearchExtn_cucm
                         // the plain files.
                         if (filename.Contains(".gz"))
                     {
-                        Stream fs = File.OpenRead(filename);
-                        Stream fout = File.Create(filename.Replace(".gz", ""));
-                        var gZipper = new GZipStream(fs, CompressionMode.Decompress);
-                        byte[] buffer = new byte[4096];
-                        int read;
-                        while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
-
+                        using (Stream fs = File.OpenRead(filename))
+                        using (Stream fout = File.Create(filename.Replace(".gz", "")))
+                        using (var gZipper = new GZipStream(fs, CompressionMode.Decompress))
                         {
-                            fout.Write(buffer, 0, read);
+                            byte[] buffer = new byte[4096];
+                            int read;
+                            while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
+
+                            {
+                                fout.Write(buffer, 0, read);
+                            }
+                            fs.Close();
+                            fout.Close();
                         }
-                        fs.Close();
-                        fout.Close();
                         File.Delete(filename);
 
                     }
@@ -174,18 +176,20 @@ namespace SearchExtn_cucm
 
                     if (filename.Contains(".gz"))
                     {
-                        Stream fs = File.OpenRead(filename);
-                        Stream fout = File.Create(filename.Replace(".gz", ""));
-                        var gZipper = new GZipStream(fs, CompressionMode.Decompress);
-                        byte[] buffer = new byte[4096];
-                        int read;
-                        while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
-
+                        using (Stream fs = File.OpenRead(filename))
+                        using (Stream fout = File.Create(filename.Replace(".gz", "")))
+                        using (var gZipper = new GZipStream(fs, CompressionMode.Decompress))
                         {
-                            fout.Write(buffer, 0, read);
+                            byte[] buffer = new byte[4096];
+                            int read;
+                            while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
+
+                            {
+                                fout.Write(buffer, 0, read);
+                            }
+                            fs.Close();
+                            fout.Close();
                         }
-                        fs.Close();
-                        fout.Close();
                         File.Delete(filename);
 
                     }
@@ -359,18 +363,20 @@ namespace SearchExtn_cucm
 
                 if (filename.Contains(".gz"))
                 {
-                    Stream fs = File.OpenRead(filename);
-                    Stream fout = File.Create(filename.Replace(".gz", ""));
-                    var gZipper = new GZipStream(fs, CompressionMode.Decompress);
-                    byte[] buffer = new byte[4096];
-                    int read;
-                    while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
-
+                    using (Stream fs = File.OpenRead(filename))
+                    using (Stream fout = File.Create(filename.Replace(".gz", "")))
+                    using (var gZipper = new GZipStream(fs, CompressionMode.Decompress))
                     {
-                        fout.Write(buffer, 0, read);
+                        byte[] buffer = new byte[4096];
+                        int read;
+                        while ((read = gZipper.Read(buffer, 0, buffer.Length)) != 0)
+
+                        {
+                            fout.Write(buffer, 0, read);
+                        }
+                        fs.Close();
+                        fout.Close();
                     }
-                    fs.Close();
-                    fout.Close();
                     File.Delete(filename);
 
                 }
@@ -407,14 +413,14 @@ namespace SearchExtn_cucm
                             {
                                 foreach (string vallines2 in vallines.Split('\n'))
                                 {
-                                    if (vallines2.Contains("SIPStationD(") && vallines2.Contains(" device "))
+                                    if (vallines2.Contains("SIPStationD(") && vallines2.Contains(" device ") && vallines2.Split('|').Length > 3)
                                     {
                                         // Assumes '|'-separated fields in which field 3 holds
                                         // space-separated words: word 0 is the station and word 5
                                         // is the device name. The name is stored as "device
-                                        // station".
+                                        // station". A line with fewer fields or words is skipped.
                                         string[] testitem2 = vallines2.Split('|')[3].Split(' ');
-                                        if (testitem2[0].Contains("SIPStationD")
+                                        if (testitem2.Length > 5 && testitem2[0].Contains("SIPStationD")
                                                 && testitem2[4].Contains("device"))
                                         {
                                             deviceID = testitem2[5] + " " + testitem2[0];
@@ -425,12 +431,12 @@ namespace SearchExtn_cucm
 
                             // deviceID carries over from earlier lines of the same segment. If no
                             // device line came first, it stays empty.
-                            if (vallines.Contains("setSIPAoR:"))
+                            if (vallines.Contains("setSIPAoR:") && vallines.Split('|').Length > 3 && vallines.Split('|')[3].Split(':').Length > 2)
                             {
                                 string[] holdnum;
                                 // Takes the text between the second ':' and the '@' in field 3,
                                 // which is the user part of a SIP address. For "sip:1001@host" it
-                                // gives "1001".
+                                // gives "1001". A line with fewer fields or no second ':' is skipped.
                                 holdnum = vallines.Split('|')[3].Split(':')[2].Split('@');
 
                                 temp = holdnum[0] + " " + deviceID;
@@ -478,7 +484,7 @@ namespace SearchExtn_cucm
                 }
                 catch (System.Exception excpt)
                 {
-                    errorlog("find number Work  Exception caught." + excpt);
+                    textlog("find number Work  Exception caught." + excpt);
                 }
 
         }

@@ -151,17 +151,18 @@ namespace SearchExtn_cucm.Tests
         }
 
         [Fact]
-        public void SelectLogs_DeviceLineWithTooFewWordsIsLoggedAndTheProgramGoesOn()
+        public void SelectLogs_SkipsDeviceAndAddressLinesWithTooFewWordsAndListsTheRest()
         {
-            SdlFile("ServerA/SDL001_100_000001.txt", Record("00000001.000", "SIPRegisterInd", "SIPStationD(1,100,73,14)", "")
-                + "00000001.001 |09:52:19.112 |AppInfo  |SIPStationD(1,100,73,14) - device SEP001122334455\n");
+            SdlFile("ServerA/SDL001_100_000001.txt", Record("00000001.000", "SIPRegisterInd", "SIPStationD(1,100,73,13)", "")
+                + "00000001.001 |09:52:19.112 |AppInfo  |SIPStationD(1,100,73,13) - device SEP00AABBCCDDEE\n"
+                + "00000001.002 |09:52:19.113 |AppInfo  |SIPStationD(1,100,73,13) - setSIPAoR: 1009\n"
+                + Registration("SIPStationD(1,100,73,14)", "SEP001122334455", "1001"));
             using (Form1 form = Open())
             {
                 SelectLogs(form);
 
-                Assert.Contains("find number Work  Exception caught", File.ReadAllText(LogFile));
-                Assert.Empty(Listed(form));
-                Assert.True(form.Visible);
+                Assert.DoesNotContain("Exception caught", File.ReadAllText(LogFile));
+                Assert.Equal(new[] { "1001 SEP001122334455 SIPStationD(1,100,73,14)" }, Listed(form));
             }
         }
 
