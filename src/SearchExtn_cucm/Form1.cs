@@ -463,15 +463,12 @@ namespace SearchExtn_cucm
             {
                 try
                 {
-                    string temppppp;
-                    temppppp = nm.Replace("\n", "");
- 
-                    var aaa = new ListViewItem(temppppp);
+                    var listItem = new ListViewItem(nm.Replace("\n", ""));
 
 
                     listView1.Invoke((MethodInvoker)delegate
                     {
-                        listView1.Items.Add(aaa);
+                        listView1.Items.Add(listItem);
                     });
 
                 }
