@@ -235,35 +235,35 @@ namespace SearchExtn_cucm
                     List<String> SDLParsed = new List<String>();
                     int sdlend;
                     sdlend = 0;
-                    int cnttt;
-                    cnttt = 0;
+                    int searchStart;
+                    searchStart = 0;
                     do
                     {
                         // Cuts the file into pieces that end at each "SdlSig" marker, and a last
                         // piece after the loop that runs to the end of the file. Each piece
                         // reaches back up to 30 characters before the previous cut, and starts at
                         // 0 when that would be negative.
-                        sdlend = FileReader.IndexOf("SdlSig", cnttt);
+                        sdlend = FileReader.IndexOf("SdlSig", searchStart);
                         if (sdlend >= 0)
                         {
 
-                            int temp2;
-                            temp2 = cnttt - 30; ;
-                            if (temp2 < 0)
+                            int pieceStart;
+                            pieceStart = searchStart - 30;
+                            if (pieceStart < 0)
                             {
-                                temp2 = 0;
+                                pieceStart = 0;
                             }
 
-                            // The length is sdlend - cnttt + 1 measured from temp2. Because temp2
-                            // can be up to 30 characters earlier, the piece ends that many
-                            // characters before the marker. With cnttt = 100 and sdlend = 150, the
-                            // piece covers characters 70 to 120.
-                            SDLParsed.Add(FileReader.Substring(temp2, (sdlend - cnttt + 1)).Trim());
-                            cnttt = sdlend + 1;
+                            // The length is sdlend - searchStart + 1 measured from pieceStart.
+                            // Because pieceStart can be up to 30 characters earlier, the piece ends
+                            // that many characters before the marker. With searchStart = 100 and
+                            // sdlend = 150, the piece covers characters 70 to 120.
+                            SDLParsed.Add(FileReader.Substring(pieceStart, (sdlend - searchStart + 1)).Trim());
+                            searchStart = sdlend + 1;
                         }
 
                     } while (sdlend > 0);
-                    SDLParsed.Add(FileReader.Substring(Math.Max(cnttt - 30, 0)).Trim());
+                    SDLParsed.Add(FileReader.Substring(Math.Max(searchStart - 30, 0)).Trim());
 
                     Crecordfound = 0;
                     // Index 1 of the separator-split relative path is the first subfolder under the
