@@ -44,7 +44,7 @@ namespace SearchExtn_cucm
                 Environment.Exit(1);
         }
 
-        void button1_Click(object sender, EventArgs e)
+        void StartProcess1_Click(object sender, EventArgs e)
         {
             logBox1.Clear();
             // The folder suffix is the current time with '/', ' ' and ':' removed, so it is valid
@@ -85,7 +85,7 @@ namespace SearchExtn_cucm
 
         }
 
-        private void textBox1_TextChanged(object sender, EventArgs e)
+        private void searchBox1_TextChanged(object sender, EventArgs e)
         {
 
         }
@@ -127,7 +127,7 @@ namespace SearchExtn_cucm
             {  }
         }
 
-       void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+       void ProcessWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -503,7 +503,7 @@ namespace SearchExtn_cucm
 
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void clearSearchButton_Click(object sender, EventArgs e)
         {
             searchBox1.Clear();
         }
