@@ -13,7 +13,7 @@ namespace SearchExtn_cucm
     public partial class Form1 : Form
     {
         /// <summary>
-        /// Holds no value in any shown method; the per-file text and the split segments live in
+        /// Holds no value in any method; the per-file text and the split segments live in
         /// locals instead.
         /// </summary>
         string line;
@@ -57,7 +57,7 @@ namespace SearchExtn_cucm
                 
              // The output folder sits beside the selected folder, not inside it, so later scans of
              // the selected path do not pick up its own output.
-             outputdirectory = fdb1.SelectedPath.ToString() + "-output-"+outputdirectory;
+             outputdirectory = fdb1.SelectedPath + "-output-"+outputdirectory;
             errorlog(outputdirectory);
         // All file work runs on the worker thread; the buttons are disabled so a second run cannot
         // start while this one is busy.
@@ -135,7 +135,7 @@ namespace SearchExtn_cucm
 
                 // Split() with no arguments splits on any whitespace, so numbers separated by
                 // newlines or spaces both work; consecutive separators yield empty strings.
-                foreach (string cievent in searchBox1.Text.Split().ToArray())
+                foreach (string cievent in searchBox1.Text.Split())
                 {
                     errorlog(cievent);
                 }
@@ -207,7 +207,7 @@ namespace SearchExtn_cucm
                 textlog("Read SDL Logs");
 
                 // Empty entries from Split() are skipped so they do not match every segment.
-                foreach (string cievent in searchBox1.Text.Split().ToArray())
+                foreach (string cievent in searchBox1.Text.Split())
                 {
                     if (cievent != "")
                     {
@@ -272,7 +272,7 @@ namespace SearchExtn_cucm
                     filepath = filepath.Split(Path.DirectorySeparatorChar)[1];
                     foreach (string sdlparseentry in SDLParsed)
                     {
-                        foreach (string cievent in searchBox1.Text.Split().ToArray())
+                        foreach (string cievent in searchBox1.Text.Split())
                         {
                             if (cievent != "")
                             {
